@@ -116,6 +116,7 @@ public class GameController : MonoBehaviour
          AlignText[indexLevel - 1].text = string.Empty;
          StartCoroutine(Wait_Hint());
          StartCoroutine(Wait_Hint_Remove());
+         StartCoroutine(Wait_TimeHint_Remove());
          totalScore = PlayerPrefs.GetInt("TotalScore");
          scoreMenu.text = (totalScore).ToString();
          lavelScore = 1200;
@@ -222,11 +223,9 @@ public class GameController : MonoBehaviour
             else
             {
                 PlayerPrefs.SetInt("TotalScore", totalScore + lavelScore + 230);
-            
+                LimitBroken.text = ("0").ToString();
+                stationLeft.text = ("0").ToString();
             }
-            // These overwrite the text set above, so both labels end on "0".
-            LimitBroken.text = ("0").ToString();
-            stationLeft.text = ("0").ToString();
         }
         yield return new WaitForSeconds(2);
     }
