@@ -137,7 +137,6 @@ public class GameController : MonoBehaviour
             interval = 0.0f;
             Controlls(false);
             LevelFail(true);
-            StartCoroutine(LavelFaildCor(true));
         }
 		if (interval > 0.0f)
         {

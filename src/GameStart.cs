@@ -42,7 +42,8 @@ public class GameStart : MonoBehaviour
         // Time.timeScale carries across scene loads, so the near-zero pause value has to be undone
         // here.
         Time.timeScale = 1.0f;
-		VolumeTrig = true;
+		VolumeTrig = AudioListener.volume > 0;
+		VolumeButton.GetComponent<Image>().sprite = VolumeTrig ? VolumeOnB : VolumeOff;
 		ExitWind.SetActive(false);
     } 
 
@@ -52,9 +53,9 @@ public class GameStart : MonoBehaviour
     }
     void Update()
     {
-        // GetKey is true on every frame the key is held, so Exit and its sound repeat until the
-        // key is released.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only on the frame the key goes down, so a held key opens the prompt
+        // once.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             Exit();
         }
@@ -95,7 +96,7 @@ public class GameStart : MonoBehaviour
     {
         PlaySound();
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.veldalix.newyork.train");
-        ExitWind.SetActive(false);
+        RateWind.SetActive(false);
     }
     public void ExitNow()
     {
@@ -108,7 +109,8 @@ public class GameStart : MonoBehaviour
         ExitWind.SetActive(false);
     }
     /// <summary>
-    /// VolumeTrig starts true, so the first press mutes. AudioListener.volume applies to every
+    /// VolumeTrig starts from the current volume, so the first press mutes unless sound is already
+    /// off. AudioListener.volume applies to every
     /// AudioSource and persists across scenes.
     /// </summary>
     public void Volume_Button()

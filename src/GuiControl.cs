@@ -67,6 +67,7 @@ public class GuiControl : MonoBehaviour {
         LevelManger.ins.LevelCompleted(3);
         SceneManager.LoadScene("LevelSelection");
         AdsObj.unityAdsWithAdmob();
+        Time.timeScale = 1;
     }
     public void Pause()
     {

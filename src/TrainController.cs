@@ -209,7 +209,7 @@ public class TrainController : MonoBehaviour
     
     void OnTriggerEnter (Collider trig)
     {
-		 // A Fall trigger fails the level for each Track whose _nextTrack is null.
+		 // A Fall trigger fails the level once if any Track's _nextTrack is null.
 		 for (int i = 0; i < _track.Length; i++)
             {
                 if (trig.gameObject.tag == fall_Out && _track[i]._nextTrack==null)
@@ -221,7 +221,7 @@ public class TrainController : MonoBehaviour
                 speed.text=(0 +" kmp");
                 Controlls_Active(no);
 				_controller.LevelFail(yes);
-				
+				break;
             }
         
     }

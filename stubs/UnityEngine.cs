@@ -218,7 +218,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(KeyCode key) => Host.heldKeys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => Host.heldKeys.Contains(key) && !Host.keysHeldLastFrame.Contains(key);
     }
 
     public static class Application
@@ -272,6 +272,7 @@ namespace UnityEngine
         static double time;
         static int frame;
         public static readonly HashSet<KeyCode> heldKeys = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> keysHeldLastFrame = new HashSet<KeyCode>();
         public static readonly List<string> records = new List<string>();
 
         class Routine
@@ -320,6 +321,8 @@ namespace UnityEngine
                 else if (routine.frame < frame && time + 1e-6 >= routine.resumeAt)
                     Step(routine);
             }
+            keysHeldLastFrame.Clear();
+            keysHeldLastFrame.UnionWith(heldKeys);
         }
 
         /// <summary>
@@ -330,6 +333,7 @@ namespace UnityEngine
             ClearScene();
             records.Clear();
             heldKeys.Clear();
+            keysHeldLastFrame.Clear();
             PlayerPrefs.ints.Clear();
             Time.timeScale = 1;
             AudioListener.volume = 1;

@@ -60,11 +60,13 @@ public class LevelButtonTests
     public void LevelSelectionRecordsTheLevelAndLeaves()
     {
         var level = Scene.Open(Scenes.Level, 2);
+        level.game.Pause();
         Host.records.Clear();
         level.gui.lavelSlection();
         Assert.Equal(3, PlayerPrefs.GetInt("LevelStars2"));
         Assert.Equal(1, PlayerPrefs.GetInt("LevelUnlocked3"));
         Assert.Equal(new[] { "load scene: LevelSelection", "ad: unityAdsWithAdmob" }, Host.records);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
