@@ -149,11 +149,11 @@ public class GameController : MonoBehaviour
 
             foreach (var _Train in _train)
             {
-                // LavelUpCorForZoo sets levelup first, so it starts only once even though trains
+                // LevelUpCor sets levelup first, so it starts only once even though trains
                 // are polled every frame.
                 if (_Train.levelup && !levelup)
                 {
-                    StartCoroutine(LavelUpCorForZoo(5));
+                    StartCoroutine(LevelUpCor(5));
                 }
             }
             
@@ -200,7 +200,7 @@ public class GameController : MonoBehaviour
     /// left early. For example, 500 is saved as 1930, or 1810 with the penalty. With several
     /// trains, the last one in the loop decides the saved value.
     /// </summary>
-    public IEnumerator LavelUpCorForZoo(float _time)
+    public IEnumerator LevelUpCor(float _time)
     {
         levelup = true;
         Controlls(false);
@@ -232,7 +232,7 @@ public class GameController : MonoBehaviour
     /// Fail sequence: explosion after 1 s, controls hidden after 2 s, fail canvas after 3 s.
     /// Setting levelFail also stops the timer display.
     /// </summary>
-    IEnumerator LavelFaildCor(bool level)
+    IEnumerator LevelFailCor(bool level)
     {
         yield return new WaitForSeconds(1);
          explosion.SetActive(true);
@@ -287,7 +287,7 @@ public class GameController : MonoBehaviour
     }
     public void LevelFail(bool level)
     {
-        StartCoroutine(LavelFaildCor(level));
+        StartCoroutine(LevelFailCor(level));
     }
 	/// <summary>
 	/// Only the pause button is toggled here.

@@ -38,7 +38,7 @@ public class GameStart : MonoBehaviour
          vol.gameObject.SetActive(false);
          rate.gameObject.SetActive(false);
          exit.gameObject.SetActive(false);
-        StartCoroutine(ButtonDely_Cor());
+        StartCoroutine(ButtonDelay_Cor());
         // Time.timeScale carries across scene loads, so the near-zero pause value has to be undone
         // here.
         Time.timeScale = 1.0f;
@@ -136,7 +136,7 @@ public class GameStart : MonoBehaviour
     /// <summary>
     /// Volume appears at once, then rate, more and exit follow 0.5 s apart, the last at 1.5 s.
     /// </summary>
-    IEnumerator ButtonDely_Cor()
+    IEnumerator ButtonDelay_Cor()
     {
         
 

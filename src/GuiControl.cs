@@ -74,7 +74,7 @@ public class GuiControl : MonoBehaviour {
         PlaySound();
         _controller.HintWindow.SetActive(false);
         _controller.TimeHint.SetActive(false);
-        StartCoroutine(PausWindow_Cor());
+        StartCoroutine(PauseWindow_Cor());
     }
     public void Resume()
     {
@@ -96,7 +96,7 @@ public class GuiControl : MonoBehaviour {
     /// The window is shown first, and time is slowed only after a one-frame yield. Resume sets
     /// timeScale back to 1.
     /// </summary>
-    IEnumerator PausWindow_Cor()
+    IEnumerator PauseWindow_Cor()
     {
         pausWindow.SetActive(true);
         yield return new WaitForSeconds(0);

@@ -7,12 +7,12 @@ public class LastPassenger : MonoBehaviour {
 
     public bool isSit;
     private TrainController[] _train;
-	private Passengers[] _passengrs;
+	private Passengers[] _passengers;
 
 	void Start ()
     {
         _train = FindObjectsOfType(typeof(TrainController)) as TrainController[];
-		_passengrs = FindObjectsOfType(typeof(Passengers)) as Passengers[];
+		_passengers = FindObjectsOfType(typeof(Passengers)) as Passengers[];
     }
 	
 	// Update is called once per frame
@@ -25,7 +25,7 @@ public class LastPassenger : MonoBehaviour {
         // hides train_Box, and enables the sliders and train sound.
         if (col.gameObject.tag == "InTarget")
         {
-            foreach (var _Passengers in _passengrs)
+            foreach (var _Passengers in _passengers)
             {
                 _Passengers.gameObject.SetActive(false);
             }
@@ -34,7 +34,7 @@ public class LastPassenger : MonoBehaviour {
             foreach (var _Train in _train)
             {
                 _Train.trainStoped = true;
-                _Train.CameraSwithch(true, false, false, true, true);
+                _Train.CameraSwitch(true, false, false, true, true);
             }
             isSit = true;
         }

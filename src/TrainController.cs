@@ -41,8 +41,8 @@ public class TrainController : MonoBehaviour
     public float AccelerationSpeed;
     public float BrakeSpeed;
     public float curruntSpeed;
-    private float a_incressFac;
-    private float b_decreasFac = 2.0f;
+    private float accelerationBonus;
+    private float brakeOffset = 2.0f;
 
     public float failCheck;
     public float timeCheck;
@@ -62,7 +62,7 @@ public class TrainController : MonoBehaviour
     bool no = false;
     private GameController _controller;
     public Passengers[] _passenger;
-    private LastPassenger[] l_passnger;
+    private LastPassenger[] lastPassengers;
     bool yes = true;
 
     private string s_station = "Station";
@@ -95,7 +95,7 @@ public class TrainController : MonoBehaviour
     {
         // Re-found every frame because passengers deactivate themselves when they board.
         _passenger = FindObjectsOfType(typeof(Passengers)) as Passengers[];
-        l_passnger = FindObjectsOfType(typeof(LastPassenger)) as LastPassenger[];
+        lastPassengers = FindObjectsOfType(typeof(LastPassenger)) as LastPassenger[];
 
         acc_img.fillAmount = acceleration_slider.value;
         brak_img.fillAmount = brack_slider.value;
@@ -106,19 +106,19 @@ public class TrainController : MonoBehaviour
             // frame rate: 60 frames add 0.6. At or below 0.4 it resets to 0.
             if (acceleration_slider.value <= 0.4f)
             {
-                a_incressFac = 0;
+                accelerationBonus = 0;
             }
             else
             {
-                a_incressFac += .01f;
+                accelerationBonus += .01f;
             }
             foreach (var _Track in _track)
             {
                
                // For example, slider 0.5, AccelerationSpeed 20 and a bonus of 0.6 give a target of
                // 10.6. Every Track gets the same value.
-               _Track.acceleration.targetSpeed = acceleration_slider.value * AccelerationSpeed + a_incressFac;
-               _Track.brakes.targetSpeed = brack_slider.value * BrakeSpeed + b_decreasFac;
+               _Track.acceleration.targetSpeed = acceleration_slider.value * AccelerationSpeed + accelerationBonus;
+               _Track.brakes.targetSpeed = brack_slider.value * BrakeSpeed + brakeOffset;
                curruntSpeed = _Track.acceleration.targetSpeed;
                
                if (acceleration_slider.value > .3)
@@ -275,7 +275,7 @@ public class TrainController : MonoBehaviour
                 
             }
             StopAtSttion_Successfull(yes);
-            StartCoroutine(DropPassengrers_cor(2));
+            StartCoroutine(DropPassengers_cor(2));
             
             levelup = true;
             
@@ -333,7 +333,7 @@ public class TrainController : MonoBehaviour
             p_barBas.SetActive(no);
             p_bar.enabled = no;
             canControll = yes;
-            CameraSwithch(no, yes, yes, no,no);
+            CameraSwitch(no, yes, yes, no,no);
             speed.text = (Mathf.FloorToInt(curruntSpeed * 3) + " kmp");
 
             foreach (var _Passengers in _passenger)
@@ -346,7 +346,7 @@ public class TrainController : MonoBehaviour
     /// <summary>
     /// The parameters share the field names, so "this." is needed to reach the cameras.
     /// </summary>
-    public void CameraSwithch(bool mainCam, bool frontCam, bool trainActive, bool controllsActive,bool trainSound)
+    public void CameraSwitch(bool mainCam, bool frontCam, bool trainActive, bool controllsActive,bool trainSound)
     {
         this.mainCam.gameObject.SetActive(mainCam);
         this.frontCam.gameObject.SetActive(frontCam);
@@ -367,7 +367,7 @@ public class TrainController : MonoBehaviour
     {
         p_bar.fillAmount = fillAmount;
     }
-    IEnumerator DropPassengrers_cor(float _time)
+    IEnumerator DropPassengers_cor(float _time)
     {
         yield return new WaitForSeconds(_time);
         _controller._dropPassengers.SetActive(yes);
@@ -375,7 +375,7 @@ public class TrainController : MonoBehaviour
     IEnumerator Brake_cor(float _time)
     {
         yield return new WaitForSeconds(_time);
-        b_decreasFac =0;
+        brakeOffset =0;
     }
     IEnumerator SpeedWarning_cor(float _time)
     {
