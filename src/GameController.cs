@@ -57,14 +57,14 @@ public class GameController : MonoBehaviour
     public Image star1;
     public Image star2;
     public Image star3;
-    private int p_score=120;
+    private int penaltyScore=120;
     private bool levelup;
     private bool levelFail;
     public GameObject Rcc;
     
 
 
-    private AudioSource clip; 
+    private AudioSource audioSource; 
     public AudioClip levelUpMusic;
     public AudioClip levelFailMusic;
 
@@ -91,7 +91,7 @@ public class GameController : MonoBehaviour
         _passengers = FindObjectsOfType(typeof(Passengers)) as Passengers[];
          
          explosion.SetActive(false);
-         clip = GetComponent<AudioSource>();
+         audioSource = GetComponent<AudioSource>();
         
          StartCoroutine(CamFar_Cor());
 
@@ -118,7 +118,7 @@ public class GameController : MonoBehaviour
          StartCoroutine(Wait_Hint_Remove());
          StartCoroutine(Wait_TimeHint_Remove());
          totalScore = PlayerPrefs.GetInt("TotalScore");
-         scoreMenu.text = (totalScore).ToString();
+         scoreMenu.text = totalScore.ToString();
          lavelScore = 1200;
 
          TimeHint.SetActive(false);
@@ -169,21 +169,21 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	public string convertToHHMMSS(float seconds)
     {
-        interval -= Time.deltaTime;// time speed current secends    
+        interval -= Time.deltaTime;
        
         sec = Mathf.FloorToInt(interval);
 
 
-        float seconds1 = seconds % 60;
+        float secondsOfMinute = seconds % 60;
         float minutes = Mathf.Floor(seconds % 3600 / 60);
         float hours = Mathf.Floor(seconds / 3600);
 
 
-        string hours1 = (hours != 0) ? doubleDigitFormat((uint)hours) + ":" : string.Empty;
-        string minutes1 = (minutes > 0) ? doubleDigitFormat((uint)minutes) : "00";
-        string seconds2 = (seconds1 > 0) ? ":" + doubleDigitFormat((uint)seconds1) : ":00";
+        string hoursText = (hours != 0) ? doubleDigitFormat((uint)hours) + ":" : string.Empty;
+        string minutesText = (minutes > 0) ? doubleDigitFormat((uint)minutes) : "00";
+        string secondsText = (secondsOfMinute > 0) ? ":" + doubleDigitFormat((uint)secondsOfMinute) : ":00";
 
-        return hours1 + minutes1 + seconds2;
+        return hoursText + minutesText + secondsText;
     } 
     /// <summary>
     /// Pads 0 to 9 with a leading zero: 7 gives "07", 42 gives "42".
@@ -196,15 +196,15 @@ public class GameController : MonoBehaviour
         return "0" + value.ToString();
     }
     /// <summary>
-    /// Win sequence. The saved total is total + 1200 + 230, minus p_score (120) if a station was
-    /// left early. For example, 500 is saved as 1930, or 1810 with the penalty. With several
+    /// Win sequence. The saved total is total + 1200 + 230, minus penaltyScore (120) if a station
+    /// was left early. For example, 500 is saved as 1930, or 1810 with the penalty. With several
     /// trains, the last one in the loop decides the saved value.
     /// </summary>
     public IEnumerator LevelUpCor(float _time)
     {
         levelup = true;
         Controlls(false);
-        clip.PlayOneShot(levelUpMusic);
+        audioSource.PlayOneShot(levelUpMusic);
         yield return new WaitForSeconds(_time);
         LevelUpCanvas.gameObject.SetActive(true);
         yield return new WaitForSeconds(1.5f);
@@ -214,16 +214,16 @@ public class GameController : MonoBehaviour
         {
             if (_Train.stationLeft)
             {
-                PlayerPrefs.SetInt("TotalScore", totalScore + lavelScore + 230 - p_score);
+                PlayerPrefs.SetInt("TotalScore", totalScore + lavelScore + 230 - penaltyScore);
 
-                LimitBroken.text = ("- "+p_score).ToString();
-                stationLeft.text = ("- " + p_score).ToString();
+                LimitBroken.text = "- " + penaltyScore;
+                stationLeft.text = "- " + penaltyScore;
             }
             else
             {
                 PlayerPrefs.SetInt("TotalScore", totalScore + lavelScore + 230);
-                LimitBroken.text = ("0").ToString();
-                stationLeft.text = ("0").ToString();
+                LimitBroken.text = "0";
+                stationLeft.text = "0";
             }
         }
         yield return new WaitForSeconds(2);
@@ -243,7 +243,7 @@ public class GameController : MonoBehaviour
         {
             _Train.controlls_inActive(false);
         }
-        clip.PlayOneShot(levelFailMusic);
+        audioSource.PlayOneShot(levelFailMusic);
         yield return new WaitForSeconds(1);
         LevelFailCanvas.gameObject.SetActive(level);
         levelFailScore.text = totalScore.ToString();
@@ -255,9 +255,9 @@ public class GameController : MonoBehaviour
     /// </summary>
     IEnumerator Wait_Hint()
     {
-        foreach (char S1 in Message.ToCharArray())
+        foreach (char letter in Message)
         {
-            AlignText[indexLevel - 1].text += S1;
+            AlignText[indexLevel - 1].text += letter;
             yield return 0;
             yield return new WaitForSeconds(0.001f);
         }

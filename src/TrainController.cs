@@ -70,7 +70,7 @@ public class TrainController : MonoBehaviour
     private string fall_Out = "Fall";
     private string warning = "Warning";
 
-    private AudioSource clip;
+    private AudioSource audioSource;
     public AudioClip trinTurn_music;
     public AudioClip warning_music;
     public Transform m_TrainSound;
@@ -86,7 +86,7 @@ public class TrainController : MonoBehaviour
 
         speed_Warning.gameObject.SetActive(no);
         stationMis_warnig.gameObject.SetActive(no);
-        clip = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         m_TrainSound.GetComponent<AudioSource>().enabled = false;
     }
 
@@ -184,7 +184,7 @@ public class TrainController : MonoBehaviour
     public void Check_NextTrack()
     {
          
-        clip.PlayOneShot(trinTurn_music);
+        audioSource.PlayOneShot(trinTurn_music);
         for (int i = 0; i < _CruntTrack.Length; i++)
         {
             foreach (var _Train in _train)
@@ -379,14 +379,14 @@ public class TrainController : MonoBehaviour
     }
     IEnumerator SpeedWarning_cor(float _time)
     {
-        clip.PlayOneShot(warning_music);
+        audioSource.PlayOneShot(warning_music);
         speed_Warning.gameObject.SetActive(true);
         yield return new WaitForSeconds(_time);
         speed_Warning.gameObject.SetActive(false);
     }
     IEnumerator StationMis_cor(float _time)
     {
-        clip.PlayOneShot(warning_music);
+        audioSource.PlayOneShot(warning_music);
         stationMis_warnig.gameObject.SetActive(true);
         yield return new WaitForSeconds(_time);
         stationMis_warnig.gameObject.SetActive(false);
