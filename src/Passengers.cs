@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.AI;
 
 [RequireComponent (typeof(CapsuleCollider))]
-[RequireComponent (typeof(UnityEngine.AI.NavMeshAgent))]
+[RequireComponent (typeof(NavMeshAgent))]
 public class Passengers : MonoBehaviour {
 
     private Animator anim;
