@@ -110,8 +110,7 @@ public class GameStart : MonoBehaviour
     }
     /// <summary>
     /// VolumeTrig starts from the current volume, so the first press mutes unless sound is already
-    /// off. AudioListener.volume applies to every
-    /// AudioSource and persists across scenes.
+    /// off. AudioListener.volume applies to every AudioSource and persists across scenes.
     /// </summary>
     public void Volume_Button()
     {
